@@ -70,6 +70,166 @@ namespace HDX4MediaConverter
     public delegate void _IHDX4MediaConverterEventSink_OnStartEventHandler();
 
     /// <summary>
+    /// The converter's events as managed events. Adding a handler connects a sink helper to the
+    /// COM object through the provider named here.
+    /// </summary>
+    [ComEventInterface(typeof(_IHDX4MediaConverterEventSink), typeof(_IHDX4MediaConverterEventSink_EventProvider))]
+    [ComVisible(false)]
+    public interface _IHDX4MediaConverterEventSink_Event
+    {
+        event _IHDX4MediaConverterEventSink_OnStartEventHandler OnStart;
+
+        event _IHDX4MediaConverterEventSink_OnStopEventHandler OnStop;
+
+        event _IHDX4MediaConverterEventSink_OnErrorEventHandler OnError;
+
+        event _IHDX4MediaConverterEventSink_OnProgressEventHandler OnProgress;
+    }
+
+    public partial class CHDX4MediaConverterImplClass
+    {
+        public virtual extern event _IHDX4MediaConverterEventSink_OnStartEventHandler OnStart;
+
+        public virtual extern event _IHDX4MediaConverterEventSink_OnStopEventHandler OnStop;
+
+        public virtual extern event _IHDX4MediaConverterEventSink_OnErrorEventHandler OnError;
+
+        public virtual extern event _IHDX4MediaConverterEventSink_OnProgressEventHandler OnProgress;
+    }
+
+    /// <summary>
+    /// Connects one sink helper per added handler to the source's connection point, as SelneNo's
+    /// provider does. The connection point is found on the first add and released on the last
+    /// remove.
+    /// </summary>
+    internal sealed class _IHDX4MediaConverterEventSink_EventProvider : _IHDX4MediaConverterEventSink_Event, IDisposable
+    {
+        private System.Runtime.InteropServices.ComTypes.IConnectionPointContainer m_ConnectionPointContainer;
+
+        private System.Collections.ArrayList m_aEventSinkHelpers;
+
+        private System.Runtime.InteropServices.ComTypes.IConnectionPoint m_ConnectionPoint;
+
+        public _IHDX4MediaConverterEventSink_EventProvider(object source)
+        {
+            this.m_ConnectionPointContainer = (System.Runtime.InteropServices.ComTypes.IConnectionPointContainer)source;
+        }
+
+        private void Init()
+        {
+            System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
+            System.Guid gUID = new System.Guid(new byte[] { 36, 130, 18, 12, 89, 146, 168, 76, 171, 19, 87, 94, 103, 26, 189, 221 });
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out connectionPoint);
+            this.m_ConnectionPoint = connectionPoint;
+            this.m_aEventSinkHelpers = new System.Collections.ArrayList();
+        }
+
+        /// <summary>
+        /// Advises the helper, whose delegate is already set, and tracks it only once Advise
+        /// succeeds.
+        /// </summary>
+        private void Add(_IHDX4MediaConverterEventSink_SinkHelper item)
+        {
+            lock (this)
+            {
+                if (this.m_ConnectionPoint == null)
+                {
+                    this.Init();
+                }
+                int num = 0;
+                this.m_ConnectionPoint.Advise(item, out num);
+                item.m_dwCookie = num;
+                this.m_aEventSinkHelpers.Add(item);
+            }
+        }
+
+        /// <summary>
+        /// Unadvises the first helper that matches. The last one releases the connection point, and
+        /// the next add finds it again.
+        /// </summary>
+        private void Remove(Predicate<_IHDX4MediaConverterEventSink_SinkHelper> match)
+        {
+            lock (this)
+            {
+                if (this.m_aEventSinkHelpers == null)
+                {
+                    return;
+                }
+                foreach (_IHDX4MediaConverterEventSink_SinkHelper item in this.m_aEventSinkHelpers)
+                {
+                    if (match(item))
+                    {
+                        this.m_aEventSinkHelpers.Remove(item);
+                        this.m_ConnectionPoint.Unadvise(item.m_dwCookie);
+                        if (this.m_aEventSinkHelpers.Count == 0)
+                        {
+                            Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                            this.m_ConnectionPoint = null;
+                            this.m_aEventSinkHelpers = null;
+                        }
+                        return;
+                    }
+                }
+            }
+        }
+
+        public event _IHDX4MediaConverterEventSink_OnStartEventHandler OnStart
+        {
+            add { this.Add(new _IHDX4MediaConverterEventSink_SinkHelper { m_OnStartDelegate = value }); }
+            remove { this.Remove(item => item.m_OnStartDelegate != null && item.m_OnStartDelegate.Equals(value)); }
+        }
+
+        public event _IHDX4MediaConverterEventSink_OnStopEventHandler OnStop
+        {
+            add { this.Add(new _IHDX4MediaConverterEventSink_SinkHelper { m_OnStopDelegate = value }); }
+            remove { this.Remove(item => item.m_OnStopDelegate != null && item.m_OnStopDelegate.Equals(value)); }
+        }
+
+        public event _IHDX4MediaConverterEventSink_OnErrorEventHandler OnError
+        {
+            add { this.Add(new _IHDX4MediaConverterEventSink_SinkHelper { m_OnErrorDelegate = value }); }
+            remove { this.Remove(item => item.m_OnErrorDelegate != null && item.m_OnErrorDelegate.Equals(value)); }
+        }
+
+        public event _IHDX4MediaConverterEventSink_OnProgressEventHandler OnProgress
+        {
+            add { this.Add(new _IHDX4MediaConverterEventSink_SinkHelper { m_OnProgressDelegate = value }); }
+            remove { this.Remove(item => item.m_OnProgressDelegate != null && item.m_OnProgressDelegate.Equals(value)); }
+        }
+
+        public void Dispose()
+        {
+            this.Finalize();
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>
+        /// Ends every connection that remains and releases the connection point, ignoring what
+        /// fails on the way.
+        /// </summary>
+        public void Finalize()
+        {
+            lock (this)
+            {
+                try
+                {
+                    if (this.m_ConnectionPoint != null)
+                    {
+                        foreach (_IHDX4MediaConverterEventSink_SinkHelper item in this.m_aEventSinkHelpers)
+                        {
+                            this.m_ConnectionPoint.Unadvise(item.m_dwCookie);
+                        }
+                        Marshal.ReleaseComObject(this.m_ConnectionPoint);
+                    }
+                }
+                catch (Exception)
+                {
+                }
+            }
+        }
+    }
+
+    /// <summary>
     /// Every enum value below is written out explicitly because the native engine sees only the raw
     /// int. Renumbering or reordering members would silently change meaning across the boundary.
     /// </summary>

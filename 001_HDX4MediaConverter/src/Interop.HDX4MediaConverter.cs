@@ -149,6 +149,36 @@ namespace HDX4MediaConverter
     }
     
     /// <summary>
+    /// CHDX4MediaConverterImpl
+    /// </summary>
+    [ComImport]
+    [Guid("032513A3-83EE-4420-AEBC-D47580902FDD")]
+    [CoClass(typeof(CHDX4MediaConverterImplClass))]
+    public interface CHDX4MediaConverterImpl : IHDX4MediaConverter, _IHDX4MediaConverterEventSink_Event
+    {
+    }
+    
+    /// <summary>
+    /// CHDX4MediaConverterJobImpl
+    /// </summary>
+    [ComImport]
+    [Guid("0C0AC99E-CD7E-45F6-81C1-7BEEFE9BF8C1")]
+    [CoClass(typeof(CHDX4MediaConverterJobImplClass))]
+    public interface CHDX4MediaConverterJobImpl : IHDX4MediaConverterJob
+    {
+    }
+    
+    /// <summary>
+    /// CHDX4MediaConverterSampleProfileImpl
+    /// </summary>
+    [ComImport]
+    [Guid("090D0AA2-3608-4406-842C-D3F2B0E670C3")]
+    [CoClass(typeof(CHDX4MediaConverterSampleProfileImplClass))]
+    public interface CHDX4MediaConverterSampleProfileImpl : IHDX4MediaConverterSampleProfile
+    {
+    }
+    
+    /// <summary>
     /// CHDX4MediaConverterJobImplClass
     /// </summary>
     [ComImport]

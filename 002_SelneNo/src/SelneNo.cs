@@ -142,58 +142,58 @@ namespace SelneNo
 
 		public virtual extern event _ISelneNoEventsSink_OnErrorEventHandler OnError;
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetNumberOfCaptureDevices(out int piDevices);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetCaptureDeviceInfo([In] int iDeviceIndex, [Out, MarshalAs(UnmanagedType.BStr)] out string pbstrDeviceName);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SelectCaptureDevice([In] int iDeviceIndex);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetNumberOfInputLines(out int piLines);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetInputLineInfo([In] int iLineIndex, [Out, MarshalAs(UnmanagedType.BStr)] out string pbstrLineName);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SelectInputLine([In] int iLineIndex);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void StartPreview();
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void StopPreview();
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetRecordLevel(out int iRecordLevel);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetRecordLevel([In] int iRecordLevel);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetOutputFileName([In, MarshalAs(UnmanagedType.BStr)] string bstrFileName);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetOutputFormat([In, ComAliasName("SelneNo.eSelneNoOutputFormat")] eSelneNoOutputFormat eFormat);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetBitrate([In] int iAudioBitrate);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetSampleRate([In] int iAudioSampleRate);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void SetChannels([In] int iAudioChannels);
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void StartCapture();
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void StopCapture();
 
-		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
+		[MethodImpl(MethodImplOptions.InternalCall, MethodCodeType = MethodCodeType.Runtime)]
 		public virtual extern void GetState([Out, ComAliasName("SelneNo.eSelneNoState")] out eSelneNoState peState);
 	}
 
@@ -509,6 +509,51 @@ namespace SelneNo
 		{
 			this.Finalize();
 			GC.SuppressFinalize(this);
+		}
+	}
+
+	[ComImport, Guid("C1AB1E47-FCF0-4097-B1D7-09B327744405"), CoClass(typeof(CSelneNoImplClass))]
+	public interface CSelneNoImpl : ISelneNo, _ISelneNoEventsSink_Event
+	{
+	}
+
+	[ComEventInterface(typeof(_ISelneNoEventsSink), typeof(_ISelneNoEventsSink_EventProvider)), ComVisible(false)]
+	public interface _ISelneNoEventsSink_Event
+	{
+		event _ISelneNoEventsSink_OnStartEventHandler OnStart;
+
+		event _ISelneNoEventsSink_OnStopEventHandler OnStop;
+
+		event _ISelneNoEventsSink_OnErrorEventHandler OnError;
+	}
+
+	internal sealed partial class _ISelneNoEventsSink_EventProvider
+	{
+		/// <summary>
+		/// Called by Dispose. Ends every connection that remains and releases the connection point,
+		/// ignoring what fails on the way.
+		/// </summary>
+		public void Finalize()
+		{
+			System.Threading.Monitor.Enter(this);
+			try
+			{
+				if (this.m_ConnectionPoint != null)
+				{
+					foreach (_ISelneNoEventsSink_SinkHelper item in this.m_aEventSinkHelpers)
+					{
+						this.m_ConnectionPoint.Unadvise(item.m_dwCookie);
+					}
+					Marshal.ReleaseComObject(this.m_ConnectionPoint);
+				}
+			}
+			catch (Exception)
+			{
+			}
+			finally
+			{
+				System.Threading.Monitor.Exit(this);
+			}
 		}
 	}
 }
