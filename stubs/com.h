@@ -63,6 +63,14 @@ extern const GUID IID_IConnectionPointContainer;
         } \
     }
 
+/* A method that stores its one argument in a field of the object. */
+#define SETTER(object, method, type, field) \
+    static HRESULT method(void *This, type v) \
+    { \
+        SELF(object, This)->field = v; \
+        return S_OK; \
+    }
+
 BSTR bstr_new(const char *utf8);
 void bstr_free(BSTR b);
 char *bstr_utf8(const WCHAR *b);

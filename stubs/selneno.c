@@ -79,41 +79,17 @@ static HRESULT get_level(void *This, int *level)
     return S_OK;
 }
 
-static HRESULT set_level(void *This, int level)
-{
-    SELF(Capture, This)->level = level;
-    return S_OK;
-}
+SETTER(Capture, set_level, int, level)
+SETTER(Capture, set_format, int, format)
+SETTER(Capture, set_bitrate, int, bitrate)
+SETTER(Capture, set_rate, int, rate)
+SETTER(Capture, set_channels, int, channels)
 
 static HRESULT set_file(void *This, const WCHAR *file)
 {
     Capture *c = SELF(Capture, This);
     free(c->file);
     c->file = bstr_utf8(file);
-    return S_OK;
-}
-
-static HRESULT set_format(void *This, int v)
-{
-    SELF(Capture, This)->format = v;
-    return S_OK;
-}
-
-static HRESULT set_bitrate(void *This, int v)
-{
-    SELF(Capture, This)->bitrate = v;
-    return S_OK;
-}
-
-static HRESULT set_rate(void *This, int v)
-{
-    SELF(Capture, This)->rate = v;
-    return S_OK;
-}
-
-static HRESULT set_channels(void *This, int v)
-{
-    SELF(Capture, This)->channels = v;
     return S_OK;
 }
 
