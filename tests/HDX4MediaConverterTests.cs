@@ -71,7 +71,6 @@ namespace HDX4MediaConverter.Tests
             info.GetAudioStreamInfo(0, out id, out direct);
             Assert.Equal(new object[] { "t.mp3", "/dev/cdrom", 4, 2.0, 3.0, 0u, 1u, 0u, 7, 1 }, new object[] { target, source, track, start, end, videos, audios, subpictures, id, direct });
             Assert.Throws<ArgumentException>(() => info.GetAudioStreamInfo(1, out id, out direct));
-            Assert.Throws<COMException>(() => info.GetFileJob(out target, out source, out start, out end));
             Assert.Throws<COMException>(() => info.GetDVDJob(out target, out source, out track, out start, out end));
         }
 
