@@ -1,4 +1,4 @@
-/* Stand-in for the native media converter server of 001_HDX4MediaConverter, which is not on
+/* Stand-in for the native media converter server of HDX4MediaConverter, which is not on
    Linux: a plain stand-in that copies each job's source to its target instead of encoding it. It
    keeps jobs and profiles as the plain XML that Get and GetProfile return, and runs the queue on
    the caller's thread, firing the converter's events. Not the real engine. */

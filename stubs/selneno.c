@@ -1,4 +1,4 @@
-/* Stand-in for the native capture device server of 002_SelneNo, which is not on Linux: two
+/* Stand-in for the native capture device server of SelneNo, which is not on Linux: two
    devices with two input lines each, the state and settings that ISelneNo sets and reads, and its
    events. It has no input signal, so the file that StopCapture writes is a RIFF/WAVE header for
    16-bit PCM at the set sample rate and channel count with no samples, whatever format and bitrate
