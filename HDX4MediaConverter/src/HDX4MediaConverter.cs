@@ -118,7 +118,7 @@ namespace HDX4MediaConverter
         private void Init()
         {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
-            System.Guid gUID = new System.Guid(new byte[] { 36, 130, 18, 12, 89, 146, 168, 76, 171, 19, 87, 94, 103, 26, 189, 221 });
+            System.Guid gUID = typeof(_IHDX4MediaConverterEventSink).GUID;
             this.m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out connectionPoint);
             this.m_ConnectionPoint = connectionPoint;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();

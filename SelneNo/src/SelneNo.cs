@@ -8,7 +8,7 @@ namespace SelneNo
 	/// Events are delivered through IDispatch::Invoke, so the DispIds below, not the declaration
 	/// order, decide which handler runs.
 	/// </summary>
-	[ComImport, Guid("C1AB1E47-FCF0-4097-B1D7-09B327744403"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(4096)]
+	[ComImport, Guid("C1AB1E47-FCF0-4097-B1D7-09B327744403"), InterfaceType(ComInterfaceType.InterfaceIsIDispatch), TypeLibType(TypeLibTypeFlags.FDispatchable)]
 	public interface _ISelneNoEventsSink
 	{
 		[MethodImpl(MethodCodeType = MethodCodeType.Runtime), DispId(10)]
@@ -45,7 +45,7 @@ namespace SelneNo
 	/// removing a method shifts every later call onto the wrong native entry. With no PreserveSig,
 	/// a failing HRESULT from any method is thrown as an exception.
 	/// </summary>
-	[ComImport, Guid("C1AB1E47-FCF0-4097-B1D7-09B327744405"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeLibType(256)]
+	[ComImport, Guid("C1AB1E47-FCF0-4097-B1D7-09B327744405"), InterfaceType(ComInterfaceType.InterfaceIsIUnknown), TypeLibType(TypeLibTypeFlags.FOleAutomation)]
 	public interface ISelneNo
 	{
 		[MethodImpl(MethodCodeType = MethodCodeType.Runtime)]
@@ -133,7 +133,7 @@ namespace SelneNo
 	/// The string lists the event source interface names, each ending in a null, with an extra null
 	/// closing the list.
 	/// </summary>
-	[ComImport, ClassInterface(ClassInterfaceType.None), Guid("C1AB1E47-FCF0-4097-B1D7-09B327744406"), ComSourceInterfaces("SelneNo._ISelneNoEventsSink\0\0"), TypeLibType(2)]
+	[ComImport, ClassInterface(ClassInterfaceType.None), Guid("C1AB1E47-FCF0-4097-B1D7-09B327744406"), ComSourceInterfaces("SelneNo._ISelneNoEventsSink\0\0"), TypeLibType(TypeLibTypeFlags.FCanCreate)]
 	public class CSelneNoImplClass : ISelneNo, CSelneNoImpl, _ISelneNoEventsSink_Event
 	{
 		public virtual extern event _ISelneNoEventsSink_OnStartEventHandler OnStart;
@@ -301,14 +301,12 @@ namespace SelneNo
 		/// </summary>
 		private void Init()
 		{
-			System.Guid gUID;
 			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
-			byte[] numArray = new byte[] { 71, 30, 171, 193, 240, 252, 151, 64, 177, 215, 9, 179, 39, 116, 68, 3 };
-			gUID = new System.Guid(numArray);
+			System.Guid gUID = typeof(_ISelneNoEventsSink).GUID;
 			// If the source has no connection point for this ID, this throws and no handler is
 			// added.
 			this.m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out connectionPoint);
-			this.m_ConnectionPoint = (System.Runtime.InteropServices.ComTypes.IConnectionPoint)connectionPoint;
+			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
 
