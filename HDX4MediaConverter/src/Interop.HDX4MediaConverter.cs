@@ -46,25 +46,25 @@ namespace HDX4MediaConverter
         {
             // With no handler assigned, the engine's call still returns normally and the start
             // notification is lost.
-            if ((this.m_OnStartDelegate != null))
+            if (this.m_OnStartDelegate != null)
             {
                 this.m_OnStartDelegate();
             }
         }
         
-        public void OnStop(int a)
+        public void OnStop(int hrCode)
         {
-            if ((this.m_OnStopDelegate != null))
+            if (this.m_OnStopDelegate != null)
             {
-                this.m_OnStopDelegate(a);
+                this.m_OnStopDelegate(hrCode);
             }
         }
         
-        public void OnError(int a, string b)
+        public void OnError(int hrCode, string bstrDescription)
         {
-            if ((this.m_OnErrorDelegate != null))
+            if (this.m_OnErrorDelegate != null)
             {
-                this.m_OnErrorDelegate(a, b);
+                this.m_OnErrorDelegate(hrCode, bstrDescription);
             }
         }
         
@@ -72,13 +72,13 @@ namespace HDX4MediaConverter
         /// The thirteen arguments have the same types in the same order as GetProgress's out
         /// parameters: five ints, two longs, two strings, four ints.
         /// </summary>
-        public void OnProgress(int a, int b, int c, int d, int e, long f, long g, string h, string i, int j, int k, int l, int m)
+        public void OnProgress(int lJobsProgress, int lJobProgress, int lSegmentProgress, int lJobNumber, int lJobsCount, long llDestFileSize, long llFullDestSize, string bstrcDestFileName, string bstrSourceFileName, int bIsMediaFile, int bIsDVD, int lPassIndex, int lTotalPassNumber)
         {
-            if ((this.m_OnProgressDelegate != null))
+            if (this.m_OnProgressDelegate != null)
             {
                 // Arguments are forwarded unchanged and in order. Swapping two same-typed ints
                 // would still compile, so keep this list aligned with the delegate's parameters.
-                this.m_OnProgressDelegate(a, b, c, d, e, f, g, h, i, j, k, l, m);
+                this.m_OnProgressDelegate(lJobsProgress, lJobProgress, lSegmentProgress, lJobNumber, lJobsCount, llDestFileSize, llFullDestSize, bstrcDestFileName, bstrSourceFileName, bIsMediaFile, bIsDVD, lPassIndex, lTotalPassNumber);
             }
         }
     }
