@@ -118,8 +118,8 @@ namespace HDX4MediaConverter
         private void Init()
         {
             System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
-            System.Guid gUID = typeof(_IHDX4MediaConverterEventSink).GUID;
-            this.m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out connectionPoint);
+            System.Guid iid = typeof(_IHDX4MediaConverterEventSink).GUID;
+            this.m_ConnectionPointContainer.FindConnectionPoint(ref iid, out connectionPoint);
             this.m_ConnectionPoint = connectionPoint;
             this.m_aEventSinkHelpers = new System.Collections.ArrayList();
         }
@@ -136,9 +136,9 @@ namespace HDX4MediaConverter
                 {
                     this.Init();
                 }
-                int num = 0;
-                this.m_ConnectionPoint.Advise(item, out num);
-                item.m_dwCookie = num;
+                int cookie = 0;
+                this.m_ConnectionPoint.Advise(item, out cookie);
+                item.m_dwCookie = cookie;
                 this.m_aEventSinkHelpers.Add(item);
             }
         }

@@ -252,7 +252,6 @@ namespace SelneNo
 			if (this.m_OnStartDelegate != null)
 			{
 				this.m_OnStartDelegate();
-				return;
 			}
 		}
 
@@ -261,7 +260,6 @@ namespace SelneNo
 			if (this.m_OnStopDelegate != null)
 			{
 				this.m_OnStopDelegate();
-				return;
 			}
 		}
 
@@ -270,7 +268,6 @@ namespace SelneNo
 			if (this.m_OnErrorDelegate != null)
 			{
 				this.m_OnErrorDelegate(hrCode, bstrDescription);
-				return;
 			}
 		}
 
@@ -302,10 +299,10 @@ namespace SelneNo
 		private void Init()
 		{
 			System.Runtime.InteropServices.ComTypes.IConnectionPoint connectionPoint = null;
-			System.Guid gUID = typeof(_ISelneNoEventsSink).GUID;
+			System.Guid iid = typeof(_ISelneNoEventsSink).GUID;
 			// If the source has no connection point for this ID, this throws and no handler is
 			// added.
-			this.m_ConnectionPointContainer.FindConnectionPoint(ref gUID, out connectionPoint);
+			this.m_ConnectionPointContainer.FindConnectionPoint(ref iid, out connectionPoint);
 			this.m_ConnectionPoint = connectionPoint;
 			this.m_aEventSinkHelpers = new System.Collections.ArrayList();
 		}
@@ -314,7 +311,6 @@ namespace SelneNo
 		{
 			add
 			{
-				_ISelneNoEventsSink_SinkHelper item;
 				// Add and remove lock this instance, so a helper list change and its Advise or
 				// Unadvise happen together.
 				System.Threading.Monitor.Enter(this);
@@ -326,12 +322,12 @@ namespace SelneNo
 					}
 					// Each add gets its own helper and its own Advise connection. Adding the same
 					// delegate twice gives two connections and two calls per event.
-					item = new _ISelneNoEventsSink_SinkHelper();
-					int num = 0;
+					_ISelneNoEventsSink_SinkHelper item = new _ISelneNoEventsSink_SinkHelper();
+					int cookie = 0;
 					// The helper is added to the list only after Advise succeeds. If Advise
 					// throws, nothing is tracked.
-					this.m_ConnectionPoint.Advise(item, out num);
-					item.m_dwCookie = num;
+					this.m_ConnectionPoint.Advise(item, out cookie);
+					item.m_dwCookie = cookie;
 					item.m_OnStartDelegate = value;
 					this.m_aEventSinkHelpers.Add(item);
 				}
@@ -384,7 +380,6 @@ namespace SelneNo
 		{
 			add
 			{
-				_ISelneNoEventsSink_SinkHelper item;
 				System.Threading.Monitor.Enter(this);
 				try
 				{
@@ -392,10 +387,10 @@ namespace SelneNo
 					{
 						this.Init();
 					}
-					item = new _ISelneNoEventsSink_SinkHelper();
-					int num = 0;
-					this.m_ConnectionPoint.Advise(item, out num);
-					item.m_dwCookie = num;
+					_ISelneNoEventsSink_SinkHelper item = new _ISelneNoEventsSink_SinkHelper();
+					int cookie = 0;
+					this.m_ConnectionPoint.Advise(item, out cookie);
+					item.m_dwCookie = cookie;
 					item.m_OnStopDelegate = value;
 					this.m_aEventSinkHelpers.Add(item);
 				}
@@ -441,7 +436,6 @@ namespace SelneNo
 		{
 			add
 			{
-				_ISelneNoEventsSink_SinkHelper item;
 				System.Threading.Monitor.Enter(this);
 				try
 				{
@@ -449,10 +443,10 @@ namespace SelneNo
 					{
 						this.Init();
 					}
-					item = new _ISelneNoEventsSink_SinkHelper();
-					int num = 0;
-					this.m_ConnectionPoint.Advise(item, out num);
-					item.m_dwCookie = num;
+					_ISelneNoEventsSink_SinkHelper item = new _ISelneNoEventsSink_SinkHelper();
+					int cookie = 0;
+					this.m_ConnectionPoint.Advise(item, out cookie);
+					item.m_dwCookie = cookie;
 					item.m_OnErrorDelegate = value;
 					this.m_aEventSinkHelpers.Add(item);
 				}
